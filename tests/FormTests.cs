@@ -1,0 +1,64 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace RunningFix.Tests
+{
+	/// <summary>
+	/// Drives the window as Program does: shows Form1, fills its boxes and presses OK. Needs an X
+	/// display (xvfb-run).
+	/// </summary>
+	public class FormTests
+	{
+		static readonly string[] statisticBoxes = { "rfMeanErrorTextBox", "rfRmsErrorTextBox", "rfErrorSDTextBox",
+			"efMeanErrorTextBox", "efRmsErrorTextBox", "efErrorSDTextBox" };
+
+		static TextBox box(Form form, string name)
+		{
+			return (TextBox)form.Controls.Find(name, true)[0];
+		}
+
+		static double number(Form form, string name)
+		{
+			return double.Parse(box(form, name).Text);
+		}
+
+		static void pressOk(Form form)
+		{
+			((Button)form.Controls.Find("okButton", true)[0]).PerformClick();
+		}
+
+		[Fact]
+		public void OkRunsTheComparisonAndAChangedParameterRestartsTheChain()
+		{
+			using (Form1 form = new Form1())
+			{
+				form.Show();
+				pressOk(form);
+
+				foreach (string method in new[] { "rf", "ef" })
+				{
+					double mean = number(form, method + "MeanErrorTextBox");
+					double rms = number(form, method + "RmsErrorTextBox");
+					double sd = number(form, method + "ErrorSDTextBox");
+					Assert.True(mean > 0.0 && sd > 0.0 && mean <= rms, method + ": " + mean + " " + rms + " " + sd);
+					Assert.InRange(sd, Math.Sqrt(rms * rms - mean * mean) - 0.002, Math.Sqrt(rms * rms - mean * mean) + 0.002);
+				}
+				foreach (string name in new[] { "oldLopTextBox", "newLopTextBox", "oldEpTextBox", "newEpTextBox" })
+				{
+					Assert.NotEqual("", box(form, name).Text);
+				}
+
+				box(form, "cepTextBox").Text = "0";
+				box(form, "biasTextBox").Text = "0";
+				box(form, "lopErrorTextBox").Text = "0";
+				pressOk(form);
+
+				foreach (string name in statisticBoxes)
+				{
+					Assert.Equal("0.000", box(form, name).Text);
+				}
+			}
+		}
+	}
+}
