@@ -154,6 +154,18 @@ namespace RunningFix
 
 		private void okButton_Click(object sender, System.EventArgs e)
 		{
+			try
+			{
+				runMonteCarlo();
+			}
+			catch (Exception exception)
+			{
+				MessageBox.Show(this, exception.Message, Text);
+			}
+		}
+
+		private void runMonteCarlo()
+		{
 			if (_initializationRequired)
 			{
 				// Runs before the iteration count is read. A bad parameter throws here, and

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -57,6 +58,36 @@ namespace RunningFix.Tests
 				foreach (string name in statisticBoxes)
 				{
 					Assert.Equal("0.000", box(form, name).Text);
+				}
+			}
+		}
+
+		[Fact]
+		public void ARejectedValueThrowsItsMessageAndACorrectedValueRuns()
+		{
+			using (Form1 form = new Form1())
+			{
+				form.Show();
+				// The checks below okButton_Click, which shows their messages in a modal box.
+				MethodInfo run = typeof(Form1).GetMethod("runMonteCarlo", BindingFlags.Instance | BindingFlags.NonPublic);
+				string[,] cases = {
+					{ "cepTextBox", "-1", ".1", "CEP cannot be negative." },
+					{ "iterationsTextBox", "0", "100", "Requested iterations must be greater than 0." },
+					{ "minimumAngleTextBox", "90", "30", "Minimum angle must be in interval [0, 90)." },
+					{ "minimumAngleTextBox", "60", "30", "Minimum angle must be less than maximum angle." },
+				};
+				box(form, "maxAngleTextBox").Text = "60";
+
+				for (int i = 0; i < cases.GetLength(0); i++)
+				{
+					box(form, cases[i, 0]).Text = cases[i, 1];
+					Exception rejected = Assert.Throws<TargetInvocationException>(() => run.Invoke(form, null));
+					Assert.Equal(cases[i, 3], rejected.InnerException.Message);
+
+					box(form, cases[i, 0]).Text = cases[i, 2];
+					box(form, "rfMeanErrorTextBox").Text = "";
+					run.Invoke(form, null);
+					Assert.NotEqual("", box(form, "rfMeanErrorTextBox").Text);
 				}
 			}
 		}
