@@ -68,7 +68,7 @@ namespace RunningFix.Tests
 			using (Form1 form = new Form1())
 			{
 				form.Show();
-				// The checks below okButton_Click, which shows their messages in a modal box.
+				// Calls below okButton_Click, which would show the messages in a modal box.
 				MethodInfo run = typeof(Form1).GetMethod("runMonteCarlo", BindingFlags.Instance | BindingFlags.NonPublic);
 				string[,] cases = {
 					{ "cepTextBox", "-1", ".1", "CEP cannot be negative." },
