@@ -89,6 +89,21 @@ namespace RunningFix.Tests
 					run.Invoke(form, null);
 					Assert.NotEqual("", box(form, "rfMeanErrorTextBox").Text);
 				}
+
+				// Through OK: a cleared box shows the parse error in a box, which the timer closes.
+				box(form, "cepTextBox").Text = "";
+				string shown = null;
+				using (Timer closer = new Timer { Interval = 200 })
+				{
+					closer.Tick += delegate
+					{
+						Form open = Application.OpenForms[Application.OpenForms.Count - 1];
+						if (open != form) { shown = open.Text; open.Close(); }
+					};
+					closer.Start();
+					pressOk(form);
+				}
+				Assert.Equal(form.Text, shown);
 			}
 		}
 	}
