@@ -351,34 +351,34 @@ namespace RunningFix
             // Each line slides along itself, so both still pass through the start point, which
             // must come back as the intersection. Angles of 25° and 95° exercise both row forms of
             // Intersect.
-            Position svur1 = new Position(1.5, -2.5);
-            lop1 = new LineOfPosition(svur1, Math.PI/4.0 - Math.PI/9.0);
-            lop2 = new LineOfPosition(svur1, Math.PI/2.0 + Math.PI/36.0);
+            Position startPoint = new Position(1.5, -2.5);
+            lop1 = new LineOfPosition(startPoint, Math.PI/4.0 - Math.PI/9.0);
+            lop2 = new LineOfPosition(startPoint, Math.PI/2.0 + Math.PI/36.0);
             lop1 = lop1.Displace(new Position(0.3 * Math.Cos(lop1.Angle), 0.3 * Math.Sin(lop1.Angle)));
             lop2 = lop2.Displace(new Position(0.4* Math.Cos(lop2.Angle), 0.4 * Math.Sin(lop2.Angle)));
 
 
             Position intersect12 = lop1.Intersect(lop2);
-            if (svur1.GetDistance(intersect12) > 0.001)
+            if (startPoint.GetDistance(intersect12) > 0.001)
             {
                 throw new System.Exception("Intersect() failed.");
             }
 
 
-            svur1 = new Position(1.5, -2.5);
+            startPoint = new Position(1.5, -2.5);
 
   
             // The lines at 160° and 70° are perpendicular. The perpendicular to the first through
             // a point on the second is the second itself, so it must meet the first at the start
             // point. 160° takes the subtracting branch.
             double theta1 = Math.PI - Math.PI/9.0;
-            lop1 = new LineOfPosition(svur1, theta1);
+            lop1 = new LineOfPosition(startPoint, theta1);
             theta1 -= piOver2;
-            lop2 = new LineOfPosition(svur1, theta1);
+            lop2 = new LineOfPosition(startPoint, theta1);
 
             Position displacedPointOnLine2 = lop2.Point.Displace(new Position(3.3* Math.Cos(theta1), 3.3 * Math.Sin(theta1)));
             Position intersectForCase4 = lop1.PerpendicularThrough(displacedPointOnLine2).Intersect(lop1);
-            if (svur1.GetDistance(intersectForCase4) > 0.001)
+            if (startPoint.GetDistance(intersectForCase4) > 0.001)
             {
                 throw new System.Exception("PerpendicularThrough() failed");
             }
