@@ -239,14 +239,14 @@ namespace RunningFix
 
         public static void Test()
         {
-            NormalRandom ramdomGenerator = new NormalRandom();
-            LineOfPosition lop1 = new LineOfPosition(ramdomGenerator);
+            NormalRandom randomGenerator = new NormalRandom();
+            LineOfPosition lop1 = new LineOfPosition(randomGenerator);
             if ((lop1._p.X != 0.0) || (lop1._p.Y != 0.0) || (lop1._theta == 0.0))
             {
                 throw new System.Exception("Unconstrained LOP constructor bad.");
             }
 
-            LineOfPosition lop2 = new LineOfPosition(ramdomGenerator, Math.PI / 6, Math.PI / 3.0 + Math.PI / 18.0, lop1);
+            LineOfPosition lop2 = new LineOfPosition(randomGenerator, Math.PI / 6, Math.PI / 3.0 + Math.PI / 18.0, lop1);
             if ((lop2._p.X != 0.0) || (lop2._p.Y != 0.0))
             {
                 throw new System.Exception("Constrained LOP not at origin.");
@@ -261,8 +261,8 @@ namespace RunningFix
             // of the supplementary range, split at the 50° midpoint (pi/3.6).
             for (int n = 0; n < 50; ++n)
             {
-                lop1 = new LineOfPosition(ramdomGenerator);
-                lop2 = new LineOfPosition(ramdomGenerator, Math.PI / 6, Math.PI / 3.0 + Math.PI / 18.0, lop1);
+                lop1 = new LineOfPosition(randomGenerator);
+                lop2 = new LineOfPosition(randomGenerator, Math.PI / 6, Math.PI / 3.0 + Math.PI / 18.0, lop1);
 
                 double angle2angle1 = Math.Abs(lop2._theta - lop1._theta);
                 if ((angle2angle1 < Math.PI / 6) || (Math.PI - angle2angle1 < Math.PI / 6.0))
@@ -298,8 +298,8 @@ namespace RunningFix
             {
                 throw new System.Exception("Random angle didn't use all sectors.");
             }
-            lop1 = new LineOfPosition(ramdomGenerator);
-            Position displacement = new Position(ramdomGenerator, 0.02);
+            lop1 = new LineOfPosition(randomGenerator);
+            Position displacement = new Position(randomGenerator, 0.02);
             lop2 = lop1.Displace(displacement);
             if ((lop2.Point.X != lop1.Point.X + displacement.X) || (lop2.Point.Y != lop1.Point.Y + displacement.Y)
                 || (lop2.Angle != lop1.Angle))
@@ -307,7 +307,7 @@ namespace RunningFix
                 throw new System.Exception("LineOfPosition.Displace() or a property failed.");
             }
             lop1 = lop2;
-            displacement = new Position(ramdomGenerator, 0.02);
+            displacement = new Position(randomGenerator, 0.02);
             lop2 = lop1.Displace(displacement);
             if ((lop2.Point.X != lop1.Point.X + displacement.X) || (lop2.Point.Y != lop1.Point.Y + displacement.Y)
                 || (lop2.Angle != lop1.Angle))
@@ -316,8 +316,8 @@ namespace RunningFix
             }
 
 
-            lop1 = new LineOfPosition(ramdomGenerator);
-            lop1 = lop1.Displace(new Position(ramdomGenerator, 0.02));
+            lop1 = new LineOfPosition(randomGenerator);
+            lop1 = lop1.Displace(new Position(randomGenerator, 0.02));
             lop2 = lop1.Displace(0.05);
             LineOfPosition perpindicular2lop1 = lop1.PerpendicularThrough(lop1.Point);
             Position displacedPosition = perpindicular2lop1.Intersect(lop1);
