@@ -332,7 +332,7 @@ namespace RunningFix
             {
                 throw new System.Exception("Displace(double) failed: not parallel.");
             }
-            if (lop1.Angle <= Math.PI / 2.0)
+            if (lop1.Angle <= piOver2)
             {
                 if ((lop2.Point.X > lop1.Point.X) || (lop2.Point.Y < lop1.Point.Y))
                 {
@@ -352,8 +352,8 @@ namespace RunningFix
             // must come back as the intersection. Angles of 25° and 95° exercise both row forms of
             // Intersect.
             Position startPoint = new Position(1.5, -2.5);
-            lop1 = new LineOfPosition(startPoint, Math.PI/4.0 - Math.PI/9.0);
-            lop2 = new LineOfPosition(startPoint, Math.PI/2.0 + Math.PI/36.0);
+            lop1 = new LineOfPosition(startPoint, piOver4 - Math.PI/9.0);
+            lop2 = new LineOfPosition(startPoint, piOver2 + Math.PI/36.0);
             lop1 = lop1.Displace(new Position(0.3 * Math.Cos(lop1.Angle), 0.3 * Math.Sin(lop1.Angle)));
             lop2 = lop2.Displace(new Position(0.4* Math.Cos(lop2.Angle), 0.4 * Math.Sin(lop2.Angle)));
 
